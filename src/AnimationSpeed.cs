@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets every clip in anim to one playback speed on Awake.
+/// </summary>
+public class AnimationSpeed : MonoBehaviour
+{
+	public float animationSpeed;
+	public Animation anim;
+
+	// Use this for initialization
+	void Awake ()
+	{
+		// This checks the object's own Animation component but then iterates anim, so anim must
+		// still be assigned.
+		if(this.animation == null){
+			return;
+		}
+		
+		foreach(AnimationState state in anim){
+			state.speed = animationSpeed;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public delegate void Callback();
+/// <summary>
+/// These overloads share one name and differ only by argument count, from zero to three.
+/// </summary>
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T,U>(T arg1, U arg2);
+public delegate void Callback<T,U,V>(T arg1, U arg2, V arg3);
