@@ -189,7 +189,7 @@ public class ShopItemDB : ScriptableObject
 	}
 	
 	/// <summary>
-	/// fs covers backgrounds and lives, cs covers characters; any other menu value returns false.
+	/// fs covers backgrounds and lives, swag covers hats; any other menu value returns false.
 	/// </summary>
 	public bool BuyableIn(ShopClass menu, int money) {
 		switch(menu) {
@@ -201,9 +201,9 @@ public class ShopItemDB : ScriptableObject
 			}
 			break;
 			
-		case ShopClass.cs:
+		case ShopClass.swag:
 			foreach(ShopItem _item in ShopItems) {
-				if(_item.type == ItemType.character)
+				if(_item.type == ItemType.hat)
 					if(_item.priceToUnlock <= money && !_item.unlocked)
 						return true;
 			}

@@ -344,6 +344,7 @@ public class Menus : MonoBehaviour {
 			MoneyTabAnchor.transform.parent = GameReferences.MenuCamera.transform;
 			MoneyTabAnchor.name = "MoneyTabAnchor";
 			MoneyTab = MoneyTabAnchor.transform.FindChild("MoneyTab").gameObject;
+			Camera.mainCamera.GetComponent<GameManager>().UpdateMoneyDisplay();
 		}
 	}
 	

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum ShopClass { swag, crew, food, fs }
-
 /// <summary>
 /// Builds one shop category at a time into itemList; each row's name is "index-itemName" so
 /// purchase handlers can find the item again from the clicked button's parent.

@@ -1,0 +1,23 @@
+// Starts the game as the start does, on a fresh scene with only the given PlayerPrefs.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	public static Host Start(params (string key, int value)[] prefs)
+	{
+		PlayerPrefs.DeleteAll();
+		foreach ((string key, int value) in prefs) PlayerPrefs.SetInt(key, value);
+		Random.seed = 7;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		return new Host(TextWriter.Null);
+	}
+
+	public static T Find<T>(string path) where T : class { return GameObject.Find(path).GetComponent<T>(); }
+	public static string Text(string path) { return Find<UILabel>(path).text; }
+	public static GameManager Manager { get { return Camera.main.GetComponent<GameManager>(); } }
+	public static Menus Menus { get { return Find<Menus>("UI Camera"); } }
+}
