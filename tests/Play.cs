@@ -16,6 +16,16 @@ static class Play
 		return new Host(TextWriter.Null);
 	}
 
+	/// <summary>What the stand-ins print (links opened, services called) while the action runs.</summary>
+	public static string Printed(System.Action action)
+	{
+		TextWriter console = System.Console.Out;
+		StringWriter printed = new StringWriter();
+		System.Console.SetOut(printed);
+		try { action(); } finally { System.Console.SetOut(console); }
+		return printed.ToString();
+	}
+
 	public static T Find<T>(string path) where T : class { return GameObject.Find(path).GetComponent<T>(); }
 	public static string Text(string path) { return Find<UILabel>(path).text; }
 	public static GameManager Manager { get { return Camera.main.GetComponent<GameManager>(); } }
