@@ -82,11 +82,12 @@ public class Host
 		for (int i = 0; i < Mathf.RoundToInt(seconds / Engine.FrameTime); i++) Engine.Frame();
 	}
 
-	/// <summary>Presses, releases and clicks the active object of that name (or path).</summary>
+	/// <summary>Presses, releases and clicks the active object of that name (or path), where its
+	/// collider takes touches.</summary>
 	public void Tap(string name)
 	{
 		GameObject target = GameObject.Find(name);
-		if (target == null) { output.WriteLine("nothing named " + name + " on screen"); return; }
+		if (target == null || target.collider == null || !target.collider.enabled) { output.WriteLine("nothing to tap at " + name); return; }
 		target.SendMessage("OnPress", true);
 		target.SendMessage("OnPress", false);
 		target.SendMessage("OnClick");

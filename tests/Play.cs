@@ -13,6 +13,10 @@ static class Play
 		foreach ((string key, int value) in prefs) PlayerPrefs.SetInt(key, value);
 		Random.seed = 7;
 		Application.internetReachability = NetworkReachability.NotReachable;
+		IABAndroidManager.billingSupportedEvent = null;
+		IABAndroidManager.purchaseFailedEvent = null;
+		IABAndroidManager.purchaseSucceededEvent = null;
+		IABAndroidManager.purchaseCancelledEvent = null;
 		return new Host(TextWriter.Null);
 	}
 
@@ -24,6 +28,15 @@ static class Play
 		System.Console.SetOut(printed);
 		try { action(); } finally { System.Console.SetOut(console); }
 		return printed.ToString();
+	}
+
+	/// <summary>The buy button of the shop's row for that item.</summary>
+	public static string BuyButton(string item)
+	{
+		Transform list = GameObject.Find("ItemList").transform;
+		for (int i = 0; i < list.childCount; i++)
+			if (list.GetChild(i).name.EndsWith("-" + item)) return list.GetChild(i).name + "/ItemBuyButton";
+		return null;
 	}
 
 	public static T Find<T>(string path) where T : class { return GameObject.Find(path).GetComponent<T>(); }
