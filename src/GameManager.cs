@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour
                 case "sloppyBurger":
                     GameCenterBinding.reportAchievement("bun", 100f);
                     break;
-                case "sloppySundae":
+                case "superSloppySundae":
                     GameCenterBinding.reportAchievement("icecream", 100f);
                     break;
             }
@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour
                 case "sloppyBurger":
                     GameCenterBinding.reportAchievement("bun", (float)(val * 100 / 50));
                     break;
-                case "sloppySundae":
+                case "superSloppySundae":
                     GameCenterBinding.reportAchievement("icecream", (float)(val * 100 / 50));
                     break;
             }

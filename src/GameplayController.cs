@@ -537,10 +537,10 @@ public class GameplayController : MonoBehaviour {
 			ganacheAttached.Clear();
 		} else {
 			if (hook.GetComponent<HingeJoint>().connectedBody != null){
-				// The fling sound plays only for a fast throw. Random.Range(1, 5) picks fling1 to
-				// fling4.
+				// The fling sound plays only for a fast throw. Random.Range(1, 6) picks fling1 to
+				// fling5.
 				if(hook.GetComponent<HingeJoint>().connectedBody.velocity .magnitude > 1000f){
-					AudioController.Play("fling" + Random.Range(1, 5));
+					AudioController.Play("fling" + Random.Range(1, 6));
 				}
 				hook.GetComponent<HingeJoint>().connectedBody = null;
 			}
