@@ -63,9 +63,9 @@ static class Round
 		host.Wait(0.05f);
 	}
 
-	public static string Feed(Host host, string tag)
+	public static string Feed(Host host, string tag, float patience = 20f)
 	{
-		GameObject food = WaitFor(host, tag);
+		GameObject food = WaitFor(host, tag, patience);
 		Grab(host, food);
 		Deliver(host);
 		return food.name;
