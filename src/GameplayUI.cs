@@ -135,20 +135,19 @@ public class GameplayUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sends the same analytics event names as SoundClick, so music and sound toggles from the
-	/// pause menu look the same in the logs.
+	/// Called by the music checkbox with its new state; logs the pause menu's music events.
 	/// </summary>
 	void MusicClick(bool tf)
 	{
 		if(tf) // checkbox is now checked = music should be OFF
 		{
-			FlurryBinding.logEvent("btn-pause-sound-off");
+			FlurryBinding.logEvent("btn-pause-music-off");
 			PlayerPrefs.SetInt("music",0);
 			AudioController.SetCategoryVolume("music", 0.0f);
 		}
 		else // checkbox is now unchecked = music should be ON
 		{
-			FlurryBinding.logEvent("btn-pause-sound-on");
+			FlurryBinding.logEvent("btn-pause-music-on");
 			PlayerPrefs.SetInt("music",1);
 			AudioController.SetCategoryVolume("music", 1.0f);
 		}

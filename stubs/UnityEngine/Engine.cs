@@ -251,12 +251,5 @@ namespace UnityEngine
 				DestroyNow(obj);
 			}
 		}
-
-		/// <summary>Tells every behaviour that the application was paused, as the device does.</summary>
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.awoken && !mb.destroyed) Call(mb, "OnApplicationPause", paused, true);
-		}
 	}
 }
