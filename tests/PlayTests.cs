@@ -21,7 +21,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void ThreeMeatsMakeACombPaidAsTheCountSquaredAndAVeggieCostsALife()
+	public void ThreeMeatsMakeAComboPaidAsTheCountSquaredAndAVeggieCostsALife()
 	{
 		Host host = Round.Start();
 		// Each meat is held on the hook until the next one flies in, or until the combo would time out.
@@ -49,5 +49,8 @@ public class PlayTests
 		Assert.True(Play.Find<UICheckbox>("HealthAnchor/Health3").isChecked);
 		Assert.False(Play.Find<UICheckbox>("HealthAnchor/Health2").isChecked);
 		Assert.Equal(CharacterAnimation.sick, Play.Find<Character>("Gameplay/Character").AnimState);
+		Assert.True(Round.Controller.avoidAll);
+		host.Wait(2f);
+		Assert.False(Round.Controller.avoidAll);
 	}
 }
