@@ -30,14 +30,16 @@ static class Play
 		return printed.ToString();
 	}
 
-	/// <summary>The buy button of the shop's row for that item.</summary>
-	public static string BuyButton(string item)
+	/// <summary>The path of a part of the shop's row for that item.</summary>
+	public static string RowPart(string item, string part)
 	{
 		Transform list = GameObject.Find("ItemList").transform;
 		for (int i = 0; i < list.childCount; i++)
-			if (list.GetChild(i).name.EndsWith("-" + item)) return list.GetChild(i).name + "/ItemBuyButton";
+			if (list.GetChild(i).name.EndsWith("-" + item)) return list.GetChild(i).name + "/" + part;
 		return null;
 	}
+
+	public static string BuyButton(string item) { return RowPart(item, "ItemBuyButton"); }
 
 	public static T Find<T>(string path) where T : class { return GameObject.Find(path).GetComponent<T>(); }
 	public static string Text(string path) { return Find<UILabel>(path).text; }

@@ -110,8 +110,7 @@ public class PlayRulesTests
 		host.Run("press 480 320");
 		foreach (GameObject food in Round.Foods())
 		{
-			Vector3 p = Camera.main.WorldToScreenPoint(food.transform.position);
-			host.Run("move " + p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			host.Run("move " + Round.ScreenPoint(food));
 			host.Wait(Engine.FrameTime);
 		}
 		Rigidbody hook = GameObject.Find("Gameplay/hook").rigidbody;

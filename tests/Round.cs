@@ -24,7 +24,7 @@ static class Round
 		return Enumerable.Range(0, food.childCount).Select(i => food.GetChild(i).gameObject).Where(f => f.activeInHierarchy).ToList();
 	}
 
-	static string ScreenPoint(GameObject go)
+	public static string ScreenPoint(GameObject go)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
 		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);

@@ -39,8 +39,8 @@ public class ShopTests
 		host.Run("tap " + pizza);
 		Assert.Equal(500, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(1, PlayerPrefs.GetInt("pizza-unlocked"));
-		Assert.Equal("9", Play.Text(pizza.Replace("ItemBuyButton", "foodFatValue")));
-		Assert.Equal("100", Play.Text(pizza.Replace("ItemBuyButton", "foodCaloriesValue")));
+		Assert.Equal("9", Play.Text(Play.RowPart("pizza", "foodFatValue")));
+		Assert.Equal("100", Play.Text(Play.RowPart("pizza", "foodCaloriesValue")));
 		host.Run("tap " + pizza);
 		Assert.Equal(500, PlayerPrefs.GetInt("Money"));
 
@@ -69,13 +69,13 @@ public class ShopTests
 		Assert.Equal(750, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(1, PlayerPrefs.GetInt("mtl-unlocked"));
 		Assert.Equal((int)Swag.mtl, PlayerPrefs.GetInt("activeSwag"));
-		Assert.True(Play.Find<UILabel>(Play.BuyButton("mtl").Replace("ItemBuyButton", "PurchasedLabel")).enabled);
-		Assert.False(Play.Find<UILabel>(Play.BuyButton("none").Replace("ItemBuyButton", "PurchasedLabel")).enabled);
-		Assert.Equal("SELECT", Play.Text(Play.BuyButton("mtl").Replace("ItemBuyButton", "ButtonLabel")));
+		Assert.True(Play.Find<UILabel>(Play.RowPart("mtl", "PurchasedLabel")).enabled);
+		Assert.False(Play.Find<UILabel>(Play.RowPart("none", "PurchasedLabel")).enabled);
+		Assert.Equal("SELECT", Play.Text(Play.RowPart("mtl", "ButtonLabel")));
 
 		host.Run("tap " + Play.BuyButton("none"));
 		Assert.Equal((int)Swag.none, PlayerPrefs.GetInt("activeSwag"));
-		Assert.True(Play.Find<UILabel>(Play.BuyButton("none").Replace("ItemBuyButton", "PurchasedLabel")).enabled);
+		Assert.True(Play.Find<UILabel>(Play.RowPart("none", "PurchasedLabel")).enabled);
 		Assert.DoesNotContain("btn-swag-equip", Play.Printed(() => host.Run("tap " + Play.BuyButton("none"))));
 
 		host.Run("tap " + Play.BuyButton("gentleman"));
@@ -94,15 +94,15 @@ public class ShopTests
 		host.Run("tap " + Play.BuyButton("extraLife1"));
 		Assert.Equal(500, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(1, Play.Manager.shopItemDB.ExtraLives());
-		Assert.True(Play.Find<UISprite>(Play.BuyButton("extraLife1").Replace("ItemBuyButton", "Purchased")).enabled);
+		Assert.True(Play.Find<UISprite>(Play.RowPart("extraLife1", "Purchased")).enabled);
 
 		host.Run("tap " + Play.BuyButton("liveshow"));
 		Assert.Equal(100, PlayerPrefs.GetInt("Money"));
 		Assert.Equal((int)Backgrounds.liveshow, PlayerPrefs.GetInt("background"));
 		host.Run("tap " + Play.BuyButton("kitchen"));
 		Assert.Equal((int)Backgrounds.kitchen, PlayerPrefs.GetInt("background"));
-		Assert.True(Play.Find<UILabel>(Play.BuyButton("kitchen").Replace("ItemBuyButton", "PurchasedLabel")).enabled);
-		Assert.False(Play.Find<UILabel>(Play.BuyButton("liveshow").Replace("ItemBuyButton", "PurchasedLabel")).enabled);
+		Assert.True(Play.Find<UILabel>(Play.RowPart("kitchen", "PurchasedLabel")).enabled);
+		Assert.False(Play.Find<UILabel>(Play.RowPart("liveshow", "PurchasedLabel")).enabled);
 		host.Run("tap " + Play.BuyButton("extraLife1"));
 		Assert.Equal(100, PlayerPrefs.GetInt("Money"));
 	}
@@ -113,11 +113,11 @@ public class ShopTests
 		string[] owned = System.Enum.GetNames(typeof(Foods)).Where(f => f != "holyBacon" && f != "poutine").ToArray();
 		Host host = OpenShop(5000, "FoodButton", owned);
 		string holy = Play.BuyButton("holyBacon");
-		Assert.True(Play.Find<UILabel>(holy.Replace("ItemBuyButton", "DimmedText")).enabled);
+		Assert.True(Play.Find<UILabel>(Play.RowPart("holyBacon", "DimmedText")).enabled);
 		host.Run("tap " + holy);
 		Assert.Equal(0, PlayerPrefs.GetInt("holyBacon-unlocked"));
 		host.Run("tap " + Play.BuyButton("poutine"));
-		Assert.False(Play.Find<UILabel>(holy.Replace("ItemBuyButton", "DimmedText")).enabled);
+		Assert.False(Play.Find<UILabel>(Play.RowPart("holyBacon", "DimmedText")).enabled);
 		host.Run("tap " + holy);
 		Assert.Equal(1, PlayerPrefs.GetInt("holyBacon-unlocked"));
 		Assert.Equal(5000 - 900 - 1500, PlayerPrefs.GetInt("Money"));

@@ -119,7 +119,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		class Invocation { public string method; public float due, rate; public bool repeat, cancelled; }
+		class Invocation { public string method; public float due, rate; public bool repeat; }
 		class Routine { public string name; public IEnumerator body; public object wait; public float until; }
 		readonly List<Invocation> invokes = new List<Invocation>();
 		readonly List<Routine> routines = new List<Routine>();
@@ -129,17 +129,8 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { method = methodName, due = Time.time + time, rate = repeatRate, repeat = true });
 		}
-		public void CancelInvoke(string methodName)
-		{
-			foreach (Invocation i in invokes)
-				if (i.method == methodName) i.cancelled = true;
-			invokes.RemoveAll(i => i.cancelled);
-		}
-		public void CancelInvoke()
-		{
-			foreach (Invocation i in invokes) i.cancelled = true;
-			invokes.Clear();
-		}
+		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
+		public void CancelInvoke() { invokes.Clear(); }
 
 		public void StartCoroutine(string methodName)
 		{
@@ -167,7 +158,7 @@ namespace UnityEngine
 		{
 			for (int guard = 0; guard < 1000; guard++)
 			{
-				Invocation next = invokes.Find(i => !i.cancelled && i.due <= Time.time);
+				Invocation next = invokes.Find(i => i.due <= Time.time);
 				if (next == null || destroyed) return;
 				if (next.repeat && next.rate > 0) next.due += next.rate;
 				else invokes.Remove(next);
