@@ -134,12 +134,13 @@ namespace UnityEngine
 
 		public void StartCoroutine(string methodName)
 		{
-			Start(methodName, (IEnumerator)Engine.Call(this, methodName));
+			Begin(methodName, (IEnumerator)Engine.Call(this, methodName));
 		}
-		public void StartCoroutine(IEnumerator routine) { Start(null, routine); }
+		public void StartCoroutine(IEnumerator routine) { Begin(null, routine); }
 		public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.name == methodName); }
 
-		void Start(string name, IEnumerator body)
+		// Not named Start: the frame loop calls a behaviour's Start by name.
+		void Begin(string name, IEnumerator body)
 		{
 			Routine r = new Routine { name = name, body = body };
 			if (Step(r)) routines.Add(r);
