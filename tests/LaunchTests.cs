@@ -23,6 +23,7 @@ public class LaunchTests
 	public void SavedValuesAreThereAtTheNextLaunch()
 	{
 		Play.Start(("Money", 40), ("music", 0));
+		string path = PlayerPrefs.path;
 		PlayerPrefs.path = Path.GetTempFileName();
 		PlayerPrefs.Save();
 		PlayerPrefs.DeleteAll();
@@ -34,5 +35,6 @@ public class LaunchTests
 		Assert.Equal(1f, AudioController.Instance.categoryVolumes["sounds"]);
 		Assert.True(Play.Find<UICheckbox>("MusicCheckbox").isChecked);
 		File.Delete(PlayerPrefs.path);
+		PlayerPrefs.path = path;
 	}
 }
