@@ -1,6 +1,7 @@
 // The engine's part of running the game: builds the main scene's root objects as the scene holds
 // them, wakes them, runs the frames and turns the player's commands into touches.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -104,19 +105,22 @@ public class Host
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && label.text != "") s.AppendLine(Engine.PathOf(go) + ": " + label.text);
 		}
-		GameObject food = GameObject.Find("Gameplay/Food");
-		if (food != null)
+		GameObject gameplay = GameObject.Find("Main Camera/Gameplay");
+		if (gameplay != null) s.AppendLine("game: " + gameplay.GetComponent<GameplayController>().GameState);
+		foreach (GameObject item in Foods())
 		{
-			s.AppendLine("game: " + food.transform.parent.GetComponent<GameplayController>().GameState);
-			for (int i = 0; i < food.transform.childCount; i++)
-			{
-				GameObject item = food.transform.GetChild(i).gameObject;
-				if (!item.activeInHierarchy) continue;
-				Vector3 p = Camera.main.WorldToScreenPoint(item.transform.position);
-				s.AppendLine(string.Format(CultureInfo.InvariantCulture, "food {0} ({1}) at {2:0} {3:0}", item.name, item.tag, p.x, p.y));
-			}
+			Vector3 p = Camera.main.WorldToScreenPoint(item.transform.position);
+			s.AppendLine(string.Format(CultureInfo.InvariantCulture, "food {0} ({1}) at {2:0} {3:0}", item.name, item.tag, p.x, p.y));
 		}
 		return s.ToString();
+	}
+
+	/// <summary>The foods in play: the active objects under the gameplay's Food.</summary>
+	public static List<GameObject> Foods()
+	{
+		GameObject food = GameObject.Find("Gameplay/Food");
+		if (food == null) return new List<GameObject>();
+		return Enumerable.Range(0, food.transform.childCount).Select(i => food.transform.GetChild(i).gameObject).Where(f => f.activeInHierarchy).ToList();
 	}
 
 	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }

@@ -28,8 +28,8 @@ public class PlayRulesTests
 		while (spawned.Count < 4)
 		{
 			host.Wait(Engine.FrameTime);
-			spawned.AddRange(Round.Foods().Except(flying).Select(f => f.name));
-			flying = Round.Foods();
+			spawned.AddRange(Host.Foods().Except(flying).Select(f => f.name));
+			flying = Host.Foods();
 		}
 		Assert.Equal(spawned[0], spawned[1]);
 		Assert.Equal(spawned[0], spawned[2]);
@@ -62,9 +62,9 @@ public class PlayRulesTests
 		Assert.Equal(calories + 80 * 4, int.Parse(Play.Text("calories_amount")));
 
 		GameObject sauce = Spawned("Foods/Powerups/chocolateSauce");
-		List<GameObject> before = Round.Foods();
+		List<GameObject> before = Host.Foods();
 		game.ProcessFood(sauce, sauce.name, "Powerup");
-		List<GameObject> thrown = Round.Foods().Except(before).ToList();
+		List<GameObject> thrown = Host.Foods().Except(before).ToList();
 		Assert.Equal(12, thrown.Count);
 		Assert.Single(thrown.Select(f => f.name).Distinct());
 		Assert.All(thrown, f => Assert.Equal("Meat", f.tag));
@@ -108,16 +108,16 @@ public class PlayRulesTests
 		Host host = Round.Start(("activeSwag", (int)Swag.ganache));
 		Eat("Foods/Powerups/chocolateSauce", "Powerup");
 		host.Run("press 480 320");
-		foreach (GameObject food in Round.Foods())
+		foreach (GameObject food in Host.Foods())
 		{
 			host.Run("move " + Round.ScreenPoint(food));
 			host.Wait(Engine.FrameTime);
 		}
 		Rigidbody hook = GameObject.Find("Gameplay/hook").rigidbody;
-		Assert.Equal(5, Round.Foods().Count(f => f.GetComponent<HingeJoint>() != null && f.GetComponent<HingeJoint>().connectedBody == hook));
+		Assert.Equal(5, Host.Foods().Count(f => f.GetComponent<HingeJoint>() != null && f.GetComponent<HingeJoint>().connectedBody == hook));
 		host.Run("release");
 		host.Wait(0.1f);
-		Assert.DoesNotContain(Round.Foods(), f => f.GetComponent<HingeJoint>() != null);
+		Assert.DoesNotContain(Host.Foods(), f => f.GetComponent<HingeJoint>() != null);
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 // Plays a round as a player does: starts it from the main menu and carries foods to the mouth.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -18,12 +17,6 @@ static class Round
 
 	public static GameplayController Controller { get { return Play.Find<GameplayController>("Main Camera/Gameplay"); } }
 
-	public static List<GameObject> Foods()
-	{
-		Transform food = GameObject.Find("Gameplay/Food").transform;
-		return Enumerable.Range(0, food.childCount).Select(i => food.GetChild(i).gameObject).Where(f => f.activeInHierarchy).ToList();
-	}
-
 	public static string ScreenPoint(GameObject go)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
@@ -36,7 +29,7 @@ static class Round
 		HingeJoint hook = GameObject.Find("Gameplay/hook").GetComponent<HingeJoint>();
 		for (int frame = 0; frame < patience * 40; frame++)
 		{
-			GameObject food = Foods().FirstOrDefault(f => f.tag == tag && f.collider.enabled
+			GameObject food = Host.Foods().FirstOrDefault(f => f.tag == tag && f.collider.enabled
 				&& (hook.connectedBody == null || hook.connectedBody.gameObject != f)
 				&& Camera.main.WorldToScreenPoint(f.transform.position).y > 200);
 			if (food != null) return food;
