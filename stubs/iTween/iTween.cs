@@ -65,6 +65,9 @@ public class iTween : MonoBehaviour
 
 	float Clock() { return realTime ? Time.realtimeSinceStartup : Time.time; }
 
+	// The object that gets the message named under key: the key's target where one is given, else this one.
+	GameObject Receiver(string key) { return args.ContainsKey(key + "target") ? (GameObject)args[key + "target"] : gameObject; }
+
 	bool IsLocal() { return args.ContainsKey("islocal") && (bool)args["islocal"]; }
 
 	void Begin()
@@ -96,7 +99,7 @@ public class iTween : MonoBehaviour
 		if (t < 1) return;
 		DestroyImmediate(this);
 		if (args.ContainsKey("oncomplete"))
-			(args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject).SendMessage((string)args["oncomplete"]);
+			Receiver("oncomplete").SendMessage((string)args["oncomplete"]);
 	}
 
 	void Apply(float t)
@@ -113,7 +116,7 @@ public class iTween : MonoBehaviour
 				break;
 			case Kind.value:
 				if (args.ContainsKey("onupdate"))
-					(args.ContainsKey("onupdatetarget") ? (GameObject)args["onupdatetarget"] : gameObject).SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * t);
+					Receiver("onupdate").SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * t);
 				break;
 		}
 	}
