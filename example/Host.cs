@@ -141,9 +141,11 @@ public class Host
 			case "release": Input.SetButton(false); break;
 			case "wait": Wait(Number(words[1])); break;
 			case "show": output.Write(Show()); break;
+			case "background": Engine.ApplicationPause(true); break;
+			case "foreground": Engine.ApplicationPause(false); break;
 			case "quit": return false;
 			case "": break;
-			default: output.WriteLine("commands: tap NAME, press X Y, move X Y, release, wait SECONDS, show, quit"); break;
+			default: output.WriteLine("commands: tap NAME, press X Y, move X Y, release, wait SECONDS, show, background, foreground, quit"); break;
 		}
 		return true;
 	}

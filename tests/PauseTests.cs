@@ -63,6 +63,31 @@ public class PauseTests
 	}
 
 	[Fact]
+	public void GoingToTheBackgroundPausesARoundButNotTheMainMenu()
+	{
+		Host host = Play.Start();
+		host.Wait(2f);
+		string menu = host.Show();
+		host.Run("background");
+		host.Run("foreground");
+		Assert.Equal(menu, host.Show());
+		Assert.Equal(1f, Time.timeScale);
+
+		host = Round.Start();
+		host.Wait(1f);
+		host.Run("background");
+		host.Run("foreground");
+		Assert.Equal(GameplayState.paused, Round.Controller.GameState);
+		Assert.Equal(0f, Time.timeScale);
+		host.Wait(0.7f);
+		Assert.Equal(-320f, GameObject.Find("PauseWindow").transform.localPosition.y, 1);
+		host.Run("tap PauseResumeButtonSprite");
+		host.Wait(2.2f);
+		Assert.Equal(GameplayState.playing, Round.Controller.GameState);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void ThePauseCheckboxesSwitchAndSaveSoundAndMusic()
 	{
 		Host host = Round.Start();

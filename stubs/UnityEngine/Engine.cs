@@ -224,6 +224,13 @@ namespace UnityEngine
 
 		static bool Running(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause on each active behaviour.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.awoken && Running(mb)) Call(mb, "OnApplicationPause", paused, true);
+		}
+
 		/// <summary>One frame: fixed steps with physics, Starts, Updates, invokes, coroutines, destroys.</summary>
 		public static void Frame()
 		{
