@@ -11,9 +11,7 @@ public class AnimationSpeed : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
 	{
-		// This checks the object's own Animation component but then iterates anim, so anim must
-		// still be assigned.
-		if(this.animation == null){
+		if(anim == null){
 			return;
 		}
 		

@@ -140,6 +140,7 @@ public class Character : MonoBehaviour {
             }
             else {
                 character.transform.FindChild("harley_stovepipe").renderer.enabled = false;
+                character.transform.FindChild("harley_caps").renderer.enabled = true;
                 // Cap textures load from Resources/Swag by the swag enum name, so the two names
                 // must match.
                 character.transform.FindChild("harley_caps").renderer.material.mainTexture = (Texture2D)Resources.Load("Swag/" + swag.ToString());

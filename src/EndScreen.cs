@@ -277,7 +277,7 @@ public class EndScreen : MonoBehaviour
 		switch(button.name) {
 			// Go to main menu
 			case "EndMainButtonSprite":
-				transform.FindChild("EndMainButtonAnchor/EndMainButton/Notification").GetComponent<UISprite>().enabled = true;
+				transform.FindChild("EndMainButtonAnchor/EndMainButton/Notification").GetComponent<UISprite>().enabled = false;
 			
 				FlurryBinding.logEvent("btn-endscreen-mainmenu");
 			

@@ -280,7 +280,6 @@ public class GameManager : MonoBehaviour
     int tier = 1;
     /// <summary>
     /// Sums calories + fat*10 over unlocked foods to choose the difficulty tier for new challenges.
-    /// Scores of exactly 1500, or 4000 through 4001, match no branch and leave the tier as it was.
     /// The tier starts at 1 and is not saved, so it must be refreshed before challenges are
     /// generated if higher tiers should apply.
     /// </summary>
@@ -299,14 +298,14 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        if (score > 1500 && score < 4000)
+        if (score >= 1500 && score < 4000)
         {
             tier = 2;
             Debug.Log("Current tier; " + tier);
             return;
         }
 
-        if (score > 4001)
+        if (score >= 4000)
         {
             tier = 3;
             Debug.Log("Current tier; " + tier);

@@ -86,6 +86,7 @@ public class ShopMenu : MonoBehaviour
 			this.transform.FindChild("ShopWindowAnchor/Popup/Button2Label").GetComponent<UILabel>().enabled = true;
 			this.transform.FindChild("ShopWindowAnchor/Popup/Button2Label").transform.localPosition = new Vector3(148.2447f, -127.3232f, -22.2688f);
 			this.transform.FindChild("ShopWindowAnchor/Popup/Button2Background").GetComponent<UISlicedSprite>().enabled = true;
+			this.transform.FindChild("ShopWindowAnchor/Popup/Button2Background").collider.enabled = true;
 			this.transform.FindChild("ShopWindowAnchor/Popup/Button2Background").transform.localPosition = new Vector3(148.2447f, -132.1135f, 0);
 		} else {
 			this.transform.FindChild("ShopWindowAnchor/Popup/Button1Label").transform.localPosition = new Vector3(14.81158f, -127.3232f, -22.2688f);
