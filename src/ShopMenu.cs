@@ -208,7 +208,7 @@ public class ShopMenu : MonoBehaviour
 				// Enum.Parse throws if itemName is not a Swag member, so hat item names must match
 				// the enum exactly.
 				if((int)System.Enum.Parse(typeof(Swag), item.itemName) == PlayerPrefs.GetInt("activeSwag")){
-					equipped = (GameObject)display;
+					equipped = display;
 					display.transform.FindChild("Purchased").GetComponent<UISprite>().enabled = true;
 					display.transform.FindChild("PurchasedLabel").GetComponent<UILabel>().enabled = true;
 				}else{
@@ -260,7 +260,7 @@ public class ShopMenu : MonoBehaviour
 					// Backgrounds must be named exactly as Backgrounds members or Enum.Parse
 					// throws; the stored pref picks the selected row.
 					if((int)System.Enum.Parse(typeof(Backgrounds), item.itemName) == PlayerPrefs.GetInt("background")){
-						equipped = (GameObject)display;
+						equipped = display;
 						display.transform.FindChild("Purchased").GetComponent<UISprite>().enabled = true;
 						display.transform.FindChild("PurchasedLabel").GetComponent<UILabel>().enabled = true;
 					}else{

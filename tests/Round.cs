@@ -27,7 +27,7 @@ static class Round
 	public static GameObject WaitFor(Host host, string tag, float patience = 20f)
 	{
 		HingeJoint hook = GameObject.Find("Gameplay/hook").GetComponent<HingeJoint>();
-		for (int frame = 0; frame < patience * 40; frame++)
+		for (int frame = 0; frame < patience / Engine.FrameTime; frame++)
 		{
 			GameObject food = Host.Foods().FirstOrDefault(f => f.tag == tag && f.collider.enabled
 				&& (hook.connectedBody == null || hook.connectedBody.gameObject != f)
